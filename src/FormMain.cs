@@ -1162,20 +1162,19 @@ namespace AdminTool
 					else if(attributeLog.Attribute("name").Value == "Language")
 					{
 						sLogLanguage = sValueLog;
-						// The language code written here is reversed from ReadSections, which
-						// treats 0 as Chinese: "Chinese" is written as 1 and "English" as 0. Any
-						// other value falls back to 1.
+						// The language code is the one ReadSections reads: "Chinese" is written as
+						// 0 and "English" as 1. Any other value falls back to Chinese.
 						if(sValueLog == "Chinese")
-						{
-							iLog = 1;
-						}
-						else if(sValueLog == "English")
 						{
 							iLog = 0;
 						}
-						else
+						else if(sValueLog == "English")
 						{
 							iLog = 1;
+						}
+						else
+						{
+							iLog = 0;
 						}
 						swLog.Write(iLog.ToString()+"\r\n");
 					}
@@ -1306,7 +1305,7 @@ namespace AdminTool
                                     {
                                         strTemp += "\"0\" ";
                                     }
-                                    else if (sValueLog == "lug-in/out")
+                                    else if (sValueLog == "Plug-in/out")
                                     {
                                         strTemp += "\"1\" ";
                                     }
