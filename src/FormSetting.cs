@@ -89,7 +89,7 @@ namespace AdminTool
         {
             if (string.IsNullOrEmpty(m_sLanguage))
             {
-                m_sLanguage = m_xml.GetCommonLanguage();
+                m_sLanguage = new CAttrXMLOperator(m_sXMLFile).GetCommonLanguage();
             }
             CAttribution attribution = new CAttribution(m_sLanguage + ".xml");
             attribution.InitAttribution(m_sTag);
@@ -113,7 +113,7 @@ namespace AdminTool
                     case "Language": sLabel = attribution.GetLanguage(); break;
                     case "Application": sLabel = attribution.GetApplication(); break;
                     case "Cancel Behavior": sLabel = attribution.GetCancelBehavior(); break;
-                    default: sLabel = attribution.GetAttribution(i); break;
+                    default: sLabel = m_sTag == "Common" ? sName : attribution.GetAttribution(i); break;
                 }
                 if (sLabel == "")
                 {

@@ -49,6 +49,7 @@ namespace AdminTool.Tests
         {
             ShowMain();
             string[] saLabel = null;
+            string[] saCommonLabel = null;
 
             using (Answers answers = new Answers()
                 .On<FormSetting>(fs =>
@@ -58,14 +59,23 @@ namespace AdminTool.Tests
                 })
                 .On<FormSetting>(fs =>
                 {
+                    saCommonLabel = AllControls(fs).OfType<Label>().Select(l => l.Text).ToArray();
+                    Click(fs, "button_Cancel");
+                })
+                .On<FormSetting>(fs =>
+                {
                     saLabel = AllControls(fs).OfType<Label>().Select(l => l.Text).ToArray();
                     Click(fs, "button_Cancel");
                 }))
             {
                 Call("button_CommonSetting_Click");
+                Call("button_CommonSetting_Click");
                 Call("button_Click", Module("Battery"));
                 answers.Check();
             }
+
+            Assert.Contains("语言", saCommonLabel);
+            Assert.Contains("Demo", saCommonLabel);
 
             Assert.Equal("Chinese", Field("m_sLanguage"));
             Assert.Equal("Chinese", Default(Section("Complete.xml", "Common"), "Language"));
