@@ -47,6 +47,7 @@ namespace AdminTool
                 frmAddNewModule.m_saButtonNameList[i] = m_saButtonNameList[i];
             }
             frmAddNewModule.ShowDialog();
+            frmAddNewModule.Dispose();
 
             // Returns OK once the new-module dialog closes, whatever that dialog's result.
             DialogResult = DialogResult.OK;

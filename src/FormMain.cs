@@ -384,6 +384,7 @@ namespace AdminTool
                     }
                     // Reloads so the buttons reflect whatever the dialog wrote into Complete.xml.
                     ReLoadXml();
+                    fanm.Dispose();
                 }
                 else
                 {

@@ -29,11 +29,13 @@ namespace AdminTool.Tests
             string sBefore = File.ReadAllText("Complete.xml");
             bool bStillOpen = false;
             string sAfterRefusals = null;
+            FormAddNewModule dialog = null;
 
             using (Answers answers = new Answers()
                 .On<FormAddModule>(f => Click(f, "button_NewModule"))
                 .On<FormAddNewModule>(f =>
                 {
+                    dialog = f;
                     Fill(f, "", "Tool1.exe", "0", "1", "2");
                     Click(f, "button_OK");
                     Fill(f, "Battery", "Tool1.exe", "0", "1", "2");
@@ -52,6 +54,8 @@ namespace AdminTool.Tests
             }
 
             Assert.True(bStillOpen);
+            Assert.True(dialog.IsDisposed);
+            Assert.Empty(dialog.OwnedForms);
             Assert.Equal(sBefore, sAfterRefusals);
             XElement tool = Section("Complete.xml", "Tool1");
             Assert.Equal("Third", (string)tool.Attribute("detect"));
@@ -68,9 +72,11 @@ namespace AdminTool.Tests
             doc.Save("Complete.xml");
             ShowMain();
             string[] saShown = null;
+            FormAddNewModule dialog = null;
 
             using (Answers answers = new Answers().On<FormAddNewModule>(f =>
             {
+                dialog = f;
                 saShown = new[] { "Name", "Command", "PassCode", "FailCode", "CancelCode" }.Select(n => Find<TextBox>(f, "textBox_" + n).Text).ToArray();
                 Fill(f, "MyTool2", "T.exe", "3", "4", "5");
                 Click(f, "button_OK");
@@ -81,6 +87,7 @@ namespace AdminTool.Tests
             }
 
             Assert.Equal(new[] { "MyTool", "MyTool.exe", "0", "1", "2" }, saShown);
+            Assert.True(dialog.IsDisposed);
             Assert.Equal(new[] { "Battery", "Audio", "Camera", "MyTool2", "Keyboard" }, SectionNames("Complete.xml"));
             Assert.Equal(new[] { "Command=T.exe", "PassCode=3", "FailCode=4", "CancelCode=5" }, Items(Section("Complete.xml", "MyTool2")));
             Assert.Equal(new[] { "Battery", "Audio", "Camera", "MyTool2", "Keyboard" }, Names());
