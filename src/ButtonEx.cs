@@ -34,6 +34,13 @@ namespace AdminTool
     
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
+            // Like a plain button, only the left button clicks.
+            if (e.Button != MouseButtons.Left)
+            {
+                return;
+            }
+
             // With no DoubleClick handler, Click fires at once on mouse down with no wait.
             if (DoubleClick == null)
             {

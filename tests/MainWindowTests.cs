@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
@@ -24,6 +25,25 @@ namespace AdminTool.Tests
             string[] lines = File.ReadAllLines(sLog);
             Assert.Equal(iLines + 1, lines.Length);
             Assert.EndsWith("Start test.", lines.Last());
+        }
+
+        [Fact]
+        public void MouseDownOnAModuleReachesItsSubscribersAndOpensItsSettings()
+        {
+            ShowMain();
+            Button audio = Module("Audio");
+            int iMouseDown = 0;
+            audio.MouseDown += delegate { iMouseDown++; };
+
+            using (Answers answers = new Answers().On<FormSetting>(fs => Click(fs, "button_Cancel")))
+            {
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(audio, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                PumpUntil(() => answers.Done && Application.OpenForms.OfType<FormSetting>().Count() == 0);
+                answers.Check();
+            }
+
+            Assert.Equal(1, iMouseDown);
         }
 
         [Fact]
