@@ -108,14 +108,14 @@ namespace AdminTool
         }
 
         /// <summary>
-        /// Although it takes a file name, this overload reads m_sPath and keeps no detect flags.
+        /// Fills the test names from the file m_FileName; this overload keeps no detect flags.
         /// </summary>
         void SelectTestList(string m_FileName)
         {
             int i = 0;
             try
             {
-                XElement root_node = SelectRoot();
+                XElement root_node = SelectRoot(m_FileName);
                 var nodes = root_node.Elements();
 
                 for (i = 0; i < TEST_LIST_COUNT; i++)
@@ -485,21 +485,21 @@ namespace AdminTool
 
             int i = 0;
 
-            // The snapshot must be taken before deleting, since DelTest writes to m_sPath.
+            // The snapshot keeps the tests that are deleted from m_FileName's root below.
             System.IO.File.Copy(m_FileName, "tmp.xml", true);
-            // Filled from m_sPath, so the tests deleted below are the ones in the tool's own file.
+            // Filled from m_FileName, so the tests deleted below are the ones in that file.
             SelectTestList(m_FileName);
+
+            XDocument doc = XDocument.Load(m_FileName);
+            XElement target_node = doc.Element("Root");
 
             for (i = 0; i < m_iTestCount; i++)
             {
-                DelTest(m_sTestList[i]);
+                target_node.Element(m_sTestList[i]).Remove();
             }
 
             XDocument doc_t = XDocument.Load("tmp.xml");
             XElement nodes_t = doc_t.Element("Root");
-
-            XDocument doc = XDocument.Load(m_FileName);
-            XElement target_node = doc.Element("Root");
 
 
             for (i = 0; i < m_Count; i++)

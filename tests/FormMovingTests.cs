@@ -73,5 +73,16 @@ namespace AdminTool.Tests
             Assert.Equal(new[] { "Battery", "Camera", "Keyboard", "MyTool" }, SectionNames("Complete.xml"));
             Assert.Equal(SectionNames("Complete.xml"), Names());
         }
+
+        [Fact]
+        public void ReorderingAnotherFileLeavesTheOperatorsOwnFileAlone()
+        {
+            string sDefault = File.ReadAllText("Default.xml");
+
+            new CAttrXMLOperator("Default.xml").AddNode("Complete.xml", new[] { "MyTool", "Battery" }, 2);
+
+            Assert.Equal(sDefault, File.ReadAllText("Default.xml"));
+            Assert.Equal(new[] { "MyTool", "Battery" }, SectionNames("Complete.xml"));
+        }
     }
 }
