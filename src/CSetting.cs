@@ -121,8 +121,8 @@ namespace AdminTool
                     ((byte)(134)));
                 m_gbSetting.Controls.Add(m_rbSetting[i]);
 
-                // Compared before trimming, so " B" in the range never matches a default of "B".
-                if (stringtemp[i] == sDefault)
+                // Compared after trimming, so " B" in the range matches a default of "B".
+                if (stringtemp[i].Trim() == sDefault)
                 {
                     m_rbSetting[i].Checked = true;
                 }

@@ -51,9 +51,8 @@ namespace AdminTool
                 m_rbSetting[i].AutoSize = true;
                 m_rbSetting[i].Font = new Font("SimHei", 22F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
                 m_gbSetting.Controls.Add(m_rbSetting[i]);
-                // Compares the untrimmed option with sDefault, so "a, b" with default "b" selects
-                // nothing. Then GetValue returns "".
-                if (sSplit[i] == sDefault)
+                // Compares the trimmed option with sDefault, so "a, b" with default "b" selects b.
+                if (sSplit[i].Trim() == sDefault)
                 {
                     m_rbSetting[i].Checked = true;
                 }

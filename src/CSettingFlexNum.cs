@@ -55,12 +55,12 @@ namespace AdminTool
             m_tbSetting.Minimum = iMin;
             m_tbSetting.Maximum = iMax;
             int iNum = iMin;
-            // A non-numeric default becomes the minimum.
+            // A non-numeric default becomes the minimum; one outside the range, the nearer end.
             if (!int.TryParse(sDefault, out iNum))
             {
                 iNum = iMin;
             }
-            m_tbSetting.Value = iNum;
+            m_tbSetting.Value = Math.Min(Math.Max(iNum, iMin), iMax);
 
             m_tbSetting.Location = new Point(m_iSettingX, m_iSettingY);
             m_tbSetting.Size = new Size(VALUE_WIDTH, 80);

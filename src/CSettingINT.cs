@@ -57,13 +57,13 @@ namespace AdminTool
             m_tbSetting.Minimum = iMin;
             m_tbSetting.Maximum = iMax;
             int iNum = iMin;
-            // A non-numeric default falls back to the minimum. A numeric default must lie within
-            // min..max.
+            // A non-numeric default falls back to the minimum; a numeric one outside min..max
+            // puts the bar at the nearer end.
             if (!int.TryParse(sDefault, out iNum))
             {
                 iNum = iMin;
             }
-            m_tbSetting.Value = iNum;
+            m_tbSetting.Value = Math.Min(Math.Max(iNum, iMin), iMax);
 
             m_tbSetting.Location = new Point(m_iSettingX, m_iSettingY);
             m_tbSetting.Size = new Size(VALUE_WIDTH, 80);

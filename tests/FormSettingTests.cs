@@ -118,6 +118,43 @@ namespace AdminTool.Tests
         }
 
         [Fact]
+        public void DefaultsAfterSpacedChoicesOrOutOfRangeAreShownAndKept()
+        {
+            XDocument doc = XDocument.Load("Complete.xml");
+            XElement[] items = doc.Root.Descendants("AttrItem").ToArray();
+            items.First(x => (string)x.Attribute("name") == "TestStyle").SetAttributeValue("range", "Plug+Qualified, Plug-in/out, Qualified, Charging");
+            items.First(x => (string)x.Attribute("name") == "TestStyle").SetAttributeValue("default", "Qualified");
+            items.First(x => (string)x.Attribute("name") == "Resolution1").SetAttributeValue("range", "VGA, 720P, 1080P");
+            items.First(x => (string)x.Attribute("name") == "Volume").SetAttributeValue("default", "150");
+            items.First(x => (string)x.Attribute("name") == "Cameras").SetAttributeValue("default", "3");
+            doc.Save("Complete.xml");
+            ShowMain();
+            bool bQualifiedChecked = false;
+
+            using (Answers answers = new Answers()
+                .On<FormSetting>(fs =>
+                {
+                    bQualifiedChecked = Find<RadioButton>(fs, "RadioButtonTestStyle2").Checked;
+                    Click(fs, "button_Active");
+                })
+                .On<FormSetting>(fs => Click(fs, "button_Active"))
+                .On<FormSetting>(fs => Click(fs, "button_Active")))
+            {
+                Call("button_Click", Module("Battery"));
+                Call("button_Click", Module("Audio"));
+                Call("button_Click", Module("Camera"));
+                answers.Check();
+            }
+
+            Assert.True(bQualifiedChecked);
+            Assert.Equal("Qualified", Default(Section("Complete.xml", "Battery"), "TestStyle"));
+            Assert.Equal("150", Default(Section("Complete.xml", "Audio"), "Volume"));
+            Assert.Equal("3", Default(Section("Complete.xml", "Camera"), "Cameras"));
+            Assert.Equal("720P", Default(Section("Complete.xml", "Camera"), "Resolution1"));
+            Assert.Equal(new[] { Color.Green, Color.Green, Color.Green }, new[] { "Battery", "Audio", "Camera" }.Select(n => Module(n).BackColor).ToArray());
+        }
+
+        [Fact]
         public void AutoWalksEveryModuleAndRecordsEachStatus()
         {
             ShowMain();
