@@ -1075,11 +1075,10 @@ namespace AdminTool
 				m_buttonArray[i].BackColor = Color.White;
 			}
 			
-			// The per-module setting dialogs run on a worker thread so they can be shown one after
-			// another. The buttons stay disabled until that thread calls ButtonEnable(true) on the
-			// UI thread.
-			System.Threading.Thread thd = new System.Threading.Thread(ThreadTest);
-			thd.Start();
+			// The per-module setting dialogs are shown one after another once this click returns,
+			// on the UI thread that owns the buttons. The buttons stay disabled until ThreadTest
+			// calls ButtonEnable(true).
+			this.BeginInvoke(new MethodInvoker(ThreadTest));
 		}
 		
 		void button_AddModule_Click(object sender, EventArgs e)
@@ -1406,8 +1405,8 @@ namespace AdminTool
 		
 		public void ThreadTest()
         {
-			// The thread replaces the shared xml operator with a fresh copy of Complete.xml, so
-			// the UI thread sees the same object once the thread has finished.
+			// Replaces the shared xml operator with a fresh copy of Complete.xml, which the later
+			// clicks use.
 			xml = new CAttrXMLOperator("Complete.xml");
 
             int nCount = xml.GetTestCount();

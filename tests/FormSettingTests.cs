@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Xunit;
@@ -161,9 +162,10 @@ namespace AdminTool.Tests
             string sKeyboard = Section("Complete.xml", "Keyboard").ToString();
             string[] saTitle = new string[4];
             bool bKeyboardEnabled = true;
+            int iDialogThread = 0;
 
             Answers answers = new Answers()
-                .On<FormSetting>(fs => { saTitle[0] = fs.Text; Click(fs, "button_Inactive"); })
+                .On<FormSetting>(fs => { saTitle[0] = fs.Text; iDialogThread = Thread.CurrentThread.ManagedThreadId; Click(fs, "button_Inactive"); })
                 .On<FormSetting>(fs => { saTitle[1] = fs.Text; Click(fs, "button_Active"); })
                 .On<FormSetting>(fs => { saTitle[2] = fs.Text; Click(fs, "button_Cancel"); })
                 .On<FormSetting>(fs =>
@@ -182,6 +184,7 @@ namespace AdminTool.Tests
             }
 
             Assert.Equal(new[] { "Auto: Battery", "Auto: Audio", "Auto: Camera", "Auto: Keyboard" }, saTitle);
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, iDialogThread);
             Assert.False(bKeyboardEnabled);
             Assert.Equal(new[] { Color.Red, Color.Green, Color.Yellow, Color.Green, Color.Yellow }, Modules().Select(b => b.BackColor).ToArray());
             Assert.Equal(new[] { "0", "1", "-1", "1", "1" }, XDocument.Load("Complete.xml").Root.Elements().Skip(1).Select(x => (string)x.Attribute("result")).ToArray());
