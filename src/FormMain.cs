@@ -427,9 +427,9 @@ namespace AdminTool
             }
             else if (m_iEditMode == FormMain.MODE_ADD_MODULE)
             {
-                // With all TEST_COUNT slots already used, no more modules can be added and the
-                // click is ignored.
-                if (m_iSectionCount == TEST_COUNT)
+                // With all TEST_COUNT slots of Complete.xml already used, no more modules can be
+                // added and the click is ignored. m_iSectionCount counts Default.xml here.
+                if (new CAttrXMLOperator("Complete.xml").GetTestCount() == TEST_COUNT)
                 {
                     return;
                 }

@@ -120,5 +120,27 @@ namespace AdminTool.Tests
                 Assert.False(((Button)Field("button_CancelAdd")).Visible);
             }
         }
+
+        [Fact]
+        public void ExistModuleIsNotAddedToAFullWorkingFile()
+        {
+            XDocument doc = XDocument.Load("Complete.xml");
+            for (int i = 5; i < FormMain.TEST_COUNT; i++)
+            {
+                doc.Root.Add(new XElement("Keyboard" + i, doc.Root.Element("Keyboard").Attributes(), doc.Root.Element("Keyboard").Elements()));
+            }
+            doc.Save("Complete.xml");
+            ShowMain();
+            string sBefore = File.ReadAllText("Complete.xml");
+
+            using (Answers answers = new Answers().On<FormAddModule>(f => Click(f, "button_OldModule")))
+            {
+                Call("button_AddModule_Click");
+                Call("button_Click", Module("Battery"));
+                answers.Check();
+            }
+
+            Assert.Equal(sBefore, File.ReadAllText("Complete.xml"));
+        }
     }
 }
