@@ -1140,9 +1140,10 @@ namespace AdminTool
             ButtonEnable(false);
 			string sLogcolor = "0";
 			string sLogLanguage = "Chinese";
+			FileStream fsLog = null;
 			try 
 			{
-				FileStream fsLog = new FileStream("All.txt", FileMode.Create);
+				fsLog = new FileStream("All.txt", FileMode.Create);
 				StreamWriter swLog = new StreamWriter(fsLog, System.Text.Encoding.Default);
 
 				int i;
@@ -1336,8 +1337,16 @@ namespace AdminTool
 				swLog.Close();
 				fsLog.Close();
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				// A failed export is reported, and the end dialog is not shown.
+				if(fsLog != null)
+				{
+					fsLog.Close();
+				}
+				ButtonEnable(true);
+				MessageBox.Show(ex.Message);
+				return;
 			}
 
             ButtonEnable(true);

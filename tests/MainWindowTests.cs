@@ -81,6 +81,23 @@ namespace AdminTool.Tests
         }
 
         [Fact]
+        public void SaveThatFailsSaysSoAndNotDone()
+        {
+            XDocument doc = XDocument.Load("Complete.xml");
+            doc.Root.Element("Keyboard").Elements("AttrItem").Last().Attribute("type").Remove();
+            doc.Save("Complete.xml");
+            ShowMain();
+
+            using (Answers answers = new Answers().OnMessageBox())
+            {
+                Call("button_Save_Click");
+                answers.Check();
+            }
+
+            Assert.True(((Button)Field("button_Save")).Enabled);
+        }
+
+        [Fact]
         public void SavedHeaderReadsBackThroughReadSections()
         {
             XDocument doc = XDocument.Load("Complete.xml");
