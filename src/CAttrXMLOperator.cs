@@ -241,7 +241,7 @@ namespace AdminTool
                 {
                     if (node.Name.ToString() == sTestName)
                     {
-                        node.Attribute("result").Value = sResult;
+                        node.SetAttributeValue("result", sResult);
                         break;
                     }
                 }

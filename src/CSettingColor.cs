@@ -122,6 +122,7 @@ namespace AdminTool
                 m_btSetting.BackColor = color;
                 m_lbColor.Text = ColorToString(color);
             }
+            cdColor.Dispose();
         }
     }
 }

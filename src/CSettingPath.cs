@@ -94,6 +94,7 @@ namespace AdminTool
             {
                 m_tbSetting.Text = ofdFile.FileName;
             }
+            ofdFile.Dispose();
         }
         private void textBox_Click(object sender, EventArgs e)
         {
@@ -106,6 +107,7 @@ namespace AdminTool
                 {
                     blRunOSK = true;
                 }
+                SingleProcess.Dispose();
             }
 
             if (!blRunOSK)
@@ -118,6 +120,7 @@ namespace AdminTool
 
                     MyProcess.StartInfo.Arguments = "";
                     MyProcess.Start();
+                    MyProcess.Dispose();
                 }
                 catch (Exception)
                 {

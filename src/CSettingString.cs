@@ -81,6 +81,7 @@ namespace AdminTool
                 {
                     blRunOSK = true;
                 }
+                SingleProcess.Dispose();
             }
 
             if (!blRunOSK)
@@ -93,6 +94,7 @@ namespace AdminTool
 
                     MyProcess.StartInfo.Arguments = "";
                     MyProcess.Start();
+                    MyProcess.Dispose();
                 }
                 catch (Exception)
                 {

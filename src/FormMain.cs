@@ -976,6 +976,8 @@ namespace AdminTool
 					}
 					else
 					{
+						// A later line of the last group starts a section of its own.
+						sSectionName = "";
 						m_saSection[m_iSectionCount,0] = str;
 						m_iaSection[m_iSectionCount,0] = 100;
 						if(attr_list[i].IndexOf(RUN_GUI_NO) >= 0)
