@@ -39,7 +39,7 @@ namespace AdminTool
             m_btSetting.Name = "Button" + m_sName;
             m_btSetting.BackColor = StringToColor(sDefault);
             m_btSetting.Location = new Point(m_iSettingX, m_iSettingY);
-            m_btSetting.Size = new Size(120, 40);
+            m_btSetting.Size = new Size(BUTTON_WIDTH, BUTTON_HEIGHT);
             m_btSetting.Click += new System.EventHandler(this.button_Color_Click);
 
             //----- Label ---------------------------------------
@@ -49,7 +49,7 @@ namespace AdminTool
             m_lbColor.AutoSize = true;
             // Uses the caption's Y so the number lines up with the name label, 40 px right of the
             // button.
-            m_lbColor.Location = new Point(120 + 40 + m_iSettingX, m_iLabelY);
+            m_lbColor.Location = new Point(BUTTON_WIDTH + CONTROL_RAP + m_iSettingX, m_iLabelY);
             m_lbColor.Font = new Font("SimHei", 22F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
         }
 

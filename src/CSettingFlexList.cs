@@ -42,7 +42,7 @@ namespace AdminTool
             m_gbSetting = new GroupBox();
             // The array always has room for at least 10 buttons. Slots past m_iSelectCount stay
             // null.
-            m_rbSetting = new RadioButton[Math.Max(10, m_iSelectCount)];
+            m_rbSetting = new RadioButton[Math.Max(RADIO_COUNT, m_iSelectCount)];
             for (int i = 0; i < m_iSelectCount; i++)
             {
                 m_rbSetting[i] = new RadioButton();
@@ -72,7 +72,7 @@ namespace AdminTool
             }
             // Each column is the widest button plus 40 px. Widths 80 and 120 give a step of 160
             // and a group width of 340.
-            iMaxWidth += 40;
+            iMaxWidth += CONTROL_RAP;
             for (int i = 0; i < m_iSelectCount; i++)
             {
                 m_rbSetting[i].Location = new Point(i * iMaxWidth + 10, 15);

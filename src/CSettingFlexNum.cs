@@ -37,8 +37,8 @@ namespace AdminTool
             m_tbSetting = new TrackBar();
             m_tbSetting.Name = "TrackBar" + m_sName;
             m_tbSetting.TickStyle = TickStyle.None;
-            m_tbSetting.Width = 240;
-            m_tbSetting.Height = 40;
+            m_tbSetting.Width = TRACKBAR_WIDTH;
+            m_tbSetting.Height = TRACKBAR_HEIGHT;
 
             int iMin = 0;
             int iMax = 0;
@@ -63,7 +63,7 @@ namespace AdminTool
             m_tbSetting.Value = Math.Min(Math.Max(iNum, iMin), iMax);
 
             m_tbSetting.Location = new Point(m_iSettingX, m_iSettingY);
-            m_tbSetting.Size = new Size(VALUE_WIDTH, 80);
+            m_tbSetting.Size = new Size(VALUE_WIDTH, VALUE_HEIGHT);
             m_tbSetting.ValueChanged += new System.EventHandler(this.trackBar_ValueChanged);
 
             //----- Label ---------------------------------------
@@ -72,8 +72,8 @@ namespace AdminTool
             m_lbSetting.Text = sDefault;
             m_lbSetting.Name = "LabelSetting" + m_sName;
             m_lbSetting.AutoSize = true;
-            m_lbSetting.Location = new Point(m_iSettingX + VALUE_WIDTH + 40, m_iSettingY);
-            m_lbSetting.Size = new Size(VALUE_WIDTH, 80);
+            m_lbSetting.Location = new Point(m_iSettingX + VALUE_WIDTH + CONTROL_RAP, m_iSettingY);
+            m_lbSetting.Size = new Size(VALUE_WIDTH, VALUE_HEIGHT);
             m_lbSetting.Font = new Font("SimHei", 22F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
 
             // ehSetFlex runs on every label change, i.e. on each bar move. Hooked last, so it does

@@ -54,7 +54,7 @@ namespace AdminTool
             }
             m_tbSetting.MaxLength = iNum;
             m_tbSetting.Location = new Point(m_iSettingX, m_iSettingY);
-            m_tbSetting.Size = new Size(VALUE_WIDTH, 80);
+            m_tbSetting.Size = new Size(VALUE_WIDTH, VALUE_HEIGHT);
 
             m_tbSetting.Click += new System.EventHandler(this.textBox_Click);		
 
@@ -63,8 +63,8 @@ namespace AdminTool
             m_btBrowse.Text = "Browse";
             m_btBrowse.Name = "Button" + m_sName;
             // The button sits 40 px to the right of the text box.
-            m_btBrowse.Location = new Point(m_iSettingX + VALUE_WIDTH + 40, m_iSettingY);
-            m_btBrowse.Size = new Size(120, 40);
+            m_btBrowse.Location = new Point(m_iSettingX + VALUE_WIDTH + CONTROL_RAP, m_iSettingY);
+            m_btBrowse.Size = new Size(BUTTON_WIDTH, BUTTON_HEIGHT);
             m_btBrowse.Font = new Font("SimHei", 22F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             m_btBrowse.Click += new System.EventHandler(this.button_Browse_Click);
         }

@@ -220,7 +220,7 @@ namespace AdminTool
 			
 			// The tool bar sits in the bottom 100 pixels of the form. All six tool buttons share
 			// one row, each one toolbar-width plus 20 further to the right.
-			m_iTop = nFormHeight - 100 + 10;
+			m_iTop = nFormHeight - m_iButtonToolTop + 10;
 			m_iLeft = 10;
 			
 			button_AutoConfig.Location = new System.Drawing.Point(m_iLeft, m_iTop);
@@ -275,8 +275,7 @@ namespace AdminTool
 			
 			for(int i=0;i<TEST_COUNT;i++)
 			{
-				// 16 is SUB_COUNT + 1, the second dimension of m_bTestDone.
-				for(int j=0;j<16;j++)
+				for(int j=0;j<SUB_COUNT+1;j++)
 				{
 					m_bTestDone[i,j] = false;
 				}
