@@ -85,10 +85,7 @@ namespace AdminTool
             }
             catch
             {
-                int i = 255;
-                iB = i;
-                iG = i;
-                iR = i;
+                iR = iG = iB = 255;
             }
 
             return Color.FromArgb(iR, iG, iB);
@@ -113,12 +110,11 @@ namespace AdminTool
         private void button_Color_Click(object sender, EventArgs e)
         {
             ColorDialog cdColor = new ColorDialog();
-            Color color = new Color();
 
             // On Cancel the colour and number stay unchanged.
             if (cdColor.ShowDialog() == DialogResult.OK)
             {
-                color = cdColor.Color;
+                Color color = cdColor.Color;
                 m_btSetting.BackColor = color;
                 m_lbColor.Text = ColorToString(color);
             }

@@ -42,9 +42,8 @@ namespace AdminTool
 
             int iMin = 0;
             int iMax = 0;
-            string sRangeNum = sRange;
             // sRange must be "min,max" with a comma. Missing numbers parse as 0.
-            string[] sSplit = sRangeNum.Split(new Char[] { ',' });
+            string[] sSplit = sRange.Split(new Char[] { ',' });
             int.TryParse(sSplit[0], out iMin);
             int.TryParse(sSplit[1], out iMax);
             // Forces Maximum >= Minimum so the bar accepts the range.

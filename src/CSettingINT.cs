@@ -42,9 +42,8 @@ namespace AdminTool
 
             int iMin = 0;
             int iMax = 0;
-            string sRangeNum = sRange;
             // sRange must contain a comma, e.g. "0,100". An unparsable part becomes 0.
-            string[] sSplit = sRangeNum.Split(new Char[] { ',' });
+            string[] sSplit = sRange.Split(new Char[] { ',' });
             int.TryParse(sSplit[0], out iMin);
             int.TryParse(sSplit[1], out iMax);
             // Keeps Maximum >= Minimum. "50,10" becomes a fixed range of 50..50.

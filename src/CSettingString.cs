@@ -48,7 +48,6 @@ namespace AdminTool
             m_tbSetting.MaxLength = iNum;
             m_tbSetting.Location = new Point(m_iSettingX, m_iSettingY);
             m_tbSetting.Size = new Size(VALUE_WIDTH, VALUE_HEIGHT);
-            m_tbSetting.Font = new Font("SimHei", 22F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
             m_tbSetting.Click += new System.EventHandler(this.textBox_Click);
         }
 

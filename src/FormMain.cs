@@ -111,9 +111,7 @@ namespace AdminTool
             Common.SetWindowTopMost(this);
             Common.SetAutoRotation(false);
 			
-			Version ve = new Version(Application.ProductVersion);
-			string version = ve.ToString();
-			this.Text = "iMT Ver" + version;
+			this.Text = "iMT Ver" + new Version(Application.ProductVersion).ToString();
 			
 			xml = new CAttrXMLOperator(m_sXMLFileName);
 			m_iSectionCount = xml.GetTestCount();
@@ -576,8 +574,6 @@ namespace AdminTool
 		
 		private void CancelMove(Object sender,EventArgs e)
 		{
-			string index=sender as String;
-			int Index = Convert.ToInt32(index);
 			ReLoadXml();
 		}
 		
