@@ -108,14 +108,14 @@ namespace AdminTool
         }
 
         /// <summary>
-        /// Fills the test names from the file m_FileName; this overload keeps no detect flags.
+        /// Fills the test names from the file sFileName; this overload keeps no detect flags.
         /// </summary>
-        void SelectTestList(string m_FileName)
+        void SelectTestList(string sFileName)
         {
             int i = 0;
             try
             {
-                XElement root_node = SelectRoot(m_FileName);
+                XElement root_node = SelectRoot(sFileName);
                 var nodes = root_node.Elements();
 
                 for (i = 0; i < TEST_LIST_COUNT; i++)
@@ -480,17 +480,17 @@ namespace AdminTool
         /// Rebuilds the file with only the named tests, in the order given, and writes the result
         /// to Complete.xml in the working folder.
         /// </summary>
-        public void AddNode(string m_FileName, string[] m_NodeName, int m_Count)
+        public void AddNode(string sFileName, string[] saNodeName, int iCount)
         {
 
             int i = 0;
 
-            // The snapshot keeps the tests that are deleted from m_FileName's root below.
-            System.IO.File.Copy(m_FileName, "tmp.xml", true);
-            // Filled from m_FileName, so the tests deleted below are the ones in that file.
-            SelectTestList(m_FileName);
+            // The snapshot keeps the tests that are deleted from sFileName's root below.
+            System.IO.File.Copy(sFileName, "tmp.xml", true);
+            // Filled from sFileName, so the tests deleted below are the ones in that file.
+            SelectTestList(sFileName);
 
-            XDocument doc = XDocument.Load(m_FileName);
+            XDocument doc = XDocument.Load(sFileName);
             XElement target_node = doc.Element("Root");
 
             for (i = 0; i < m_iTestCount; i++)
@@ -502,12 +502,12 @@ namespace AdminTool
             XElement nodes_t = doc_t.Element("Root");
 
 
-            for (i = 0; i < m_Count; i++)
+            for (i = 0; i < iCount; i++)
             {
-                // Every name must exist in the snapshot and m_Count must not exceed the array
+                // Every name must exist in the snapshot and iCount must not exceed the array
                 // length, or this throws.
-                XElement child = nodes_t.Element(m_NodeName[i]);
-                XElement newnode = new XElement(m_NodeName[i]);
+                XElement child = nodes_t.Element(saNodeName[i]);
+                XElement newnode = new XElement(saNodeName[i]);
                 var attributes = child.Attributes();
 
                 foreach (var attribute in attributes)
