@@ -123,37 +123,37 @@ namespace AdminTool
 				m_saDevDescription[i,0] = xml.GetTestName(i);
 			}
 			
-			int m_iLeft = 0;
-			int m_iTop = 0;
-			int m_column = 4;
+			int iLeft = 0;
+			int iTop = 0;
+			int iColumn = 4;
 			
 			int nFormWidth = this.Width;
 			int nFormHeight = this.Height;
 			
-			int m_iButtonToolTop = 100;
+			int iButtonToolTop = 100;
 			
-			int m_iButtonToolWidth = nFormWidth/6 - 20;
-			int m_iButtonToolHeight = 80;
+			int iButtonToolWidth = nFormWidth/6 - 20;
+			int iButtonToolHeight = 80;
 			
 			// Up to 15 modules fit a 4-column grid, up to 24 use 5 columns, and up to 35 use 6.
 			// Above TEST_COUNT, the width and height keep the values they had before.
 			if(m_iSectionCount <= SUB_COUNT)
 			{
 				m_iButtonWidth = (nFormWidth - m_iButtonGapX - 20)/4 - m_iButtonGapX;
-				m_iButtonHeight = (nFormHeight - m_iButtonGapY - 40 - m_iButtonToolTop)/4 - m_iButtonGapY;
-				m_column = 4;
+				m_iButtonHeight = (nFormHeight - m_iButtonGapY - 40 - iButtonToolTop)/4 - m_iButtonGapY;
+				iColumn = 4;
 			}
 			else if(m_iSectionCount <= 24 && m_iSectionCount > SUB_COUNT)
 			{
 				m_iButtonWidth = (nFormWidth - m_iButtonGapX)/5 - m_iButtonGapX;
-				m_iButtonHeight = (nFormHeight - m_iButtonGapY - m_iButtonToolTop)/5 - m_iButtonGapY;
-				m_column = 5;
+				m_iButtonHeight = (nFormHeight - m_iButtonGapY - iButtonToolTop)/5 - m_iButtonGapY;
+				iColumn = 5;
 			}
 			else if(m_iSectionCount <= TEST_COUNT && m_iSectionCount > 24)
 			{
 				m_iButtonWidth = (nFormWidth - m_iButtonGapX)/6 - m_iButtonGapX;
-				m_iButtonHeight = (nFormHeight - m_iButtonGapY - m_iButtonToolTop)/6 - m_iButtonGapY;
-				m_column = 6;
+				m_iButtonHeight = (nFormHeight - m_iButtonGapY - iButtonToolTop)/6 - m_iButtonGapY;
+				iColumn = 6;
 			}
 			
 			for(int i=0;i<m_iSectionCount;i++)
@@ -162,13 +162,13 @@ namespace AdminTool
 				
 				// Row-major placement. For example, with 4 columns, i = 5 lands in column 1 of row
 				// 1. The top position is only recomputed at the start of each row.
-				m_iLeft = m_iButtonGapX + i % m_column * (m_iButtonWidth + m_iButtonGapX);
-				if(i%m_column == 0)
+				iLeft = m_iButtonGapX + i % iColumn * (m_iButtonWidth + m_iButtonGapX);
+				if(i%iColumn == 0)
 				{
-					m_iTop = m_iButtonGapY + i / m_column * (m_iButtonHeight + m_iButtonGapY);
+					iTop = m_iButtonGapY + i / iColumn * (m_iButtonHeight + m_iButtonGapY);
 				}
 				
-				m_buttonArray[i].Location = new System.Drawing.Point(m_iLeft, m_iTop);
+				m_buttonArray[i].Location = new System.Drawing.Point(iLeft, iTop);
 				m_buttonArray[i].Name = i.ToString();
 				m_buttonArray[i].Size = new System.Drawing.Size(m_iButtonWidth, m_iButtonHeight);
 				m_buttonArray[i].TabIndex = i;
@@ -177,15 +177,15 @@ namespace AdminTool
 				
 				m_buttonArray[i].Click += new System.EventHandler(this.button_Click);
 				m_buttonArray[i].DoubleClick += new EventHandler(this.button_DoubleClick);
-				if(m_column == 4)
+				if(iColumn == 4)
 				{
 					m_buttonArray[i].Font = new System.Drawing.Font("SimHei",32F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 				}
-				else if(m_column == 5)
+				else if(iColumn == 5)
 				{
 					m_buttonArray[i].Font = new System.Drawing.Font("SimHei",24F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 				}
-				else if(m_column == 6)
+				else if(iColumn == 6)
 				{
 					m_buttonArray[i].Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 				}
@@ -218,43 +218,43 @@ namespace AdminTool
 			
 			// The tool bar sits in the bottom 100 pixels of the form. All six tool buttons share
 			// one row, each one toolbar-width plus 20 further to the right.
-			m_iTop = nFormHeight - m_iButtonToolTop + 10;
-			m_iLeft = 10;
+			iTop = nFormHeight - iButtonToolTop + 10;
+			iLeft = 10;
 			
-			button_AutoConfig.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_AutoConfig.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			button_AutoConfig.Location = new System.Drawing.Point(iLeft, iTop);
+			button_AutoConfig.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_AutoConfig.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 			
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 1;
-			button_AddModule.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_AddModule.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 1;
+			button_AddModule.Location = new System.Drawing.Point(iLeft, iTop);
+			button_AddModule.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_AddModule.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 			
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 2;
-			button_BackToDefault.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_BackToDefault.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 2;
+			button_BackToDefault.Location = new System.Drawing.Point(iLeft, iTop);
+			button_BackToDefault.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_BackToDefault.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 			
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 3;
-			button_CommonSetting.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_CommonSetting.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 3;
+			button_CommonSetting.Location = new System.Drawing.Point(iLeft, iTop);
+			button_CommonSetting.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_CommonSetting.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 			
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 4;
-			button_Save.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_Save.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 4;
+			button_Save.Location = new System.Drawing.Point(iLeft, iTop);
+			button_Save.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_Save.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 5;
-			button_Exit.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_Exit.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 5;
+			button_Exit.Location = new System.Drawing.Point(iLeft, iTop);
+			button_Exit.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_Exit.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 
 			// CancelAdd shares Exit's position. This works because add-module mode shows only
 			// CancelAdd and hides Exit.
-			m_iLeft = 10 + (m_iButtonToolWidth + 20) * 5;
-			button_CancelAdd.Location = new System.Drawing.Point(m_iLeft, m_iTop);
-			button_CancelAdd.Size = new System.Drawing.Size(m_iButtonToolWidth, m_iButtonToolHeight);
+			iLeft = 10 + (iButtonToolWidth + 20) * 5;
+			button_CancelAdd.Location = new System.Drawing.Point(iLeft, iTop);
+			button_CancelAdd.Size = new System.Drawing.Size(iButtonToolWidth, iButtonToolHeight);
 			button_CancelAdd.Font = new System.Drawing.Font("SimHei",22F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point,((byte)(134)));
 
 			
@@ -453,7 +453,7 @@ namespace AdminTool
 				fs.mv_toRight +=new EventHandler(ToRight);
 				fs.mv_toHead +=new EventHandler(ToHead);
 				fs.mv_toTail +=new EventHandler(ToTail);
-				fs.mv_Delete +=new EventHandler(DeleteModel);
+				fs.mv_Delete +=new EventHandler(DeleteModule);
 				fs.mv_Cancel +=new EventHandler(CancelMove);
 				fs.mv_Save +=new EventHandler(SaveCfg);
 				fs.TopMost = true;
@@ -523,7 +523,7 @@ namespace AdminTool
 			
 			Color color = m_buttonArray[Index].BackColor;
 			// lastcount rather than m_iSectionCount bounds the move, because lastcount is what
-			// DeleteModel reduces before reloading.
+			// DeleteModule reduces before reloading.
 			for(;Index<lastcount-1;Index++)
 			{
 				string text = m_buttonArray[Index].Text;
@@ -536,7 +536,7 @@ namespace AdminTool
 			m_buttonArray[lastcount-1].BackColor = color;
 		}
 		
-		private void DeleteModel(Object sender,EventArgs e)
+		private void DeleteModule(Object sender,EventArgs e)
 		{
 			int i=0;
 			string index=sender as String;
@@ -1212,30 +1212,29 @@ namespace AdminTool
 					swLog.Write("0\r\n");
 				}
 				
-				// This local hides the field of the same name, so the export counts tests from the
-				// XML file rather than from the loaded buttons. It relies on m_buttonArray holding
-				// at least that many buttons.
-				int m_iSectionCount = xml.GetTestCount();
+				// The export counts tests from the XML file rather than from the loaded buttons. It
+				// relies on m_buttonArray holding at least that many buttons.
+				int iTestCount = xml.GetTestCount();
 				
-				int i1 = 0;
-				for(int i2 = 0; i2 < m_iSectionCount; i2++)
+				int iActiveCount = 0;
+				for(int i2 = 0; i2 < iTestCount; i2++)
 				{
 					// Only green buttons count as passed, so this count must use the same colour
 					// test as the export loop below. Otherwise the count line will not match the
 					// number of records that follow it.
 					if(m_buttonArray[i2].BackColor == Color.Green)
 					{
-						i1++;
+						iActiveCount++;
 					}
 				}
 				
-				swLog.Write(i1.ToString()+"\r\n");
+				swLog.Write(iActiveCount.ToString()+"\r\n");
 				
 				string strTemp;
 				int nTemp;
-				int nHorizion = -1;
+				int nFlexListLeft = -1;
                 System.Collections.Generic.IEnumerable<System.Xml.Linq.XElement> xeAttribute;
-				for (i = 0; i < m_iSectionCount; ++i) 
+				for (i = 0; i < iTestCount; ++i) 
                 {
                     if (m_buttonArray[i].BackColor == Color.Green)
                     {
@@ -1268,23 +1267,23 @@ namespace AdminTool
                                 if (attribute.Attribute("type").Value == "FlexNum")
                                 {
                                     int.TryParse(attribute.Attribute("default").Value, out nTemp);
-                                    int.TryParse(attribute.Attribute("max").Value, out nHorizion);
+                                    int.TryParse(attribute.Attribute("max").Value, out nFlexListLeft);
                                     // FlexNum sets how many of the following FlexList attributes
                                     // are exported: default × max. For example, default 2 and max
-                                    // 3 lets the next six FlexList entries through. nHorizion
+                                    // 3 lets the next six FlexList entries through. nFlexListLeft
                                     // starts at -1, so FlexList entries met before any FlexNum are
                                     // skipped.
-                                    nHorizion = nTemp * nHorizion;
+                                    nFlexListLeft = nTemp * nFlexListLeft;
                                 }
 
                                 if (attribute.Attribute("type").Value == "FlexList")
                                 {
-                                    if (nHorizion <= 0)
+                                    if (nFlexListLeft <= 0)
                                     {
                                         continue;
                                     }
 
-                                    nHorizion--;
+                                    nFlexListLeft--;
                                 }
 
                                 if (attribute.Attribute("name").Value == "Application")
