@@ -40,9 +40,9 @@ namespace AdminTool
             frmAddNewModule.m_sTag = "";
             frmAddNewModule.m_iMode = 0;
 
-            // The caller must fill m_saButtonNameList with at least 35 names before this click.
-            frmAddNewModule.m_saButtonNameList = new string[35];
-            for (int i = 0; i < 35; i++)
+            // The caller must fill m_saButtonNameList with at least TEST_COUNT names before this click.
+            frmAddNewModule.m_saButtonNameList = new string[FormMain.TEST_COUNT];
+            for (int i = 0; i < FormMain.TEST_COUNT; i++)
             {
                 frmAddNewModule.m_saButtonNameList[i] = m_saButtonNameList[i];
             }

@@ -1100,10 +1100,10 @@ namespace AdminTool
                     break;
                 default:
                     {
-                        // Type 0 switches to picking a template from Default.xml. Any other type
+                        // MODULE_OLD switches to picking a template from Default.xml. Any other type
                         // is taken to have already changed Complete.xml, so the view is only
                         // reloaded.
-                        if (fam.GetModuleType() == 0)//create new module
+                        if (fam.GetModuleType() == FormAddModule.MODULE_OLD)
                         {
                             ToAddModuleMode();
                         }
